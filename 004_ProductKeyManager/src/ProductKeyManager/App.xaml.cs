@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace ProductKeyManager
+{
+    public partial class App : Application
+    {
+    }
+}

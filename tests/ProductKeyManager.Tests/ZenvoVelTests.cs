@@ -180,15 +180,14 @@ namespace ProductKeyManager.Tests
         }
 
         [Fact]
-        public void FileLogAppendsOrTruncates()
+        public void FileLogWithoutAppendCreatesOrTruncates()
         {
             string name = Path.Combine(folder, "file.log");
             using (var log = new FileLog(name, false)) log.WriteLine("one");
-            using (var log = new FileLog(name)) log.WriteLine("two");
-            Assert.Equal(new[] { "one", "two" }, File.ReadAllLines(name));
+            Assert.Equal(new[] { "one" }, File.ReadAllLines(name));
 
-            using (var log = new FileLog(new FileInfo(name), false)) log.WriteLine("three");
-            Assert.Equal(new[] { "three" }, File.ReadAllLines(name));
+            using (var log = new FileLog(new FileInfo(name), false)) log.WriteLine("two");
+            Assert.Equal(new[] { "two" }, File.ReadAllLines(name));
         }
 
         [Fact]

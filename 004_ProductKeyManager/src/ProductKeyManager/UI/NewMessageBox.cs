@@ -9,11 +9,11 @@ namespace ProductKeyManager.UI
         /// Shows a Yes/No warning dialog and falls back to a plain message box if the task dialog
         /// throws.
         /// </summary>
-        public static TaskDialog.TaskDialogResults ShowYesNoDialog(Window parent, string title, string instruction, string content)
+        public static CalreLia.TaskDialogResult ShowYesNoDialog(Window parent, string title, string instruction, string content)
         {
             try
             {
-                return TaskDialog.TaskDialogHelper.ShowDialog(parent, title, instruction, content, TaskDialog.TaskDialogButtons.Yes | TaskDialog.TaskDialogButtons.No, TaskDialog.TaskDialogIcon.Warning);
+                return CalreLia.CalreLia.TaskDialog(parent, title, instruction, content, CalreLia.TaskDialogButtons.Yes | CalreLia.TaskDialogButtons.No, CalreLia.TaskDialogIcon.Warning);
             }
             catch (Exception)
             {
@@ -22,9 +22,9 @@ namespace ProductKeyManager.UI
                 var result = MessageBox.Show(parent, instruction + " " + content, title, MessageBoxButton.YesNo, MessageBoxImage.Exclamation);
                 if (result == MessageBoxResult.Yes)
                 {
-                    return TaskDialog.TaskDialogResults.Yes;
+                    return CalreLia.TaskDialogResult.Yes;
                 }
-                return TaskDialog.TaskDialogResults.No;
+                return CalreLia.TaskDialogResult.No;
             }
         }
     }

@@ -107,7 +107,7 @@ namespace ProductKeyManager.Xml
                                         new XElement(pageNs + "TextBlock",
                                             new XAttribute("FontWeight", "SemiBold"),
                                             new XAttribute("Margin", "4"),
-                                            new XAttribute("Text", p.Name)
+                                            p.Name == null ? null : new XAttribute("Text", p.Name)
                                         )
                                     ),
                                     new XElement(pageNs + "StackPanel",
@@ -121,7 +121,7 @@ namespace ProductKeyManager.Xml
 
                                         new XElement(pageNs + "TextBlock",
                                             new XAttribute("Margin", "4"),
-                                            new XAttribute("Text", p.Notes)
+                                            p.Notes == null ? null : new XAttribute("Text", p.Notes)
                                         )
                                     ),
                                     new XElement(pageNs + "ScrollViewer",
@@ -136,14 +136,14 @@ namespace ProductKeyManager.Xml
                                                         new XAttribute("Content", "Key: ")
                                                     ),
                                                     new XElement(pageNs + "Label",
-                                                        new XAttribute("Content", k.Code)
+                                                        k.Code == null ? null : new XAttribute("Content", k.Code)
                                                     ),
                                                     new XElement(pageNs + "Label",
                                                         new XAttribute("Style", "{StaticResource KeyAllocToolBarLabel}"),
                                                         new XAttribute("Content", "Allocated To: ")
                                                     ),
                                                     new XElement(pageNs + "Label",
-                                                        new XAttribute("Content", k.AllocatedTo)
+                                                        k.AllocatedTo == null ? null : new XAttribute("Content", k.AllocatedTo)
                                                     )
                                             )
                                         )                                        

@@ -47,14 +47,14 @@ namespace ProductKeyManager.XML
                             importedProducts[productNames.IndexOf(reader.GetAttribute("Name"))].Keys.Add(
                                 new Key
                                     {
-                                        KeyCode=reader.GetAttribute("Key"),
+                                        Code=reader.GetAttribute("Key"),
                                         AllocatedTo=allocatedTo
                                     });
                         }
                         else
                         {
                             p = new Product { Name = reader.GetAttribute("Name") };
-                            p.Keys.Add(new Key { KeyCode = reader.GetAttribute("Key"), AllocatedTo = allocatedTo });
+                            p.Keys.Add(new Key { Code = reader.GetAttribute("Key"), AllocatedTo = allocatedTo });
                             importedProducts.Add(p);
                             productNames.Add(p.Name);
                         }
@@ -91,7 +91,7 @@ namespace ProductKeyManager.XML
 
                     foreach (XmlNode keyNode in product.ChildNodes)
                     {
-                        p.Keys.Add(new Key { KeyCode = keyNode.Attributes["KeyCode"].Value, AllocatedTo = keyNode.Attributes["AllocatedTo"].Value });
+                        p.Keys.Add(new Key { Code = keyNode.Attributes["KeyCode"].Value, AllocatedTo = keyNode.Attributes["AllocatedTo"].Value });
                     }
                     importedProducts.Add(p);
                 }
@@ -146,7 +146,7 @@ namespace ProductKeyManager.XML
                                                                          from k in p.Keys
                                                                          select
                                                                              new XElement("Key",
-                                                                                          new XAttribute("KeyCode", k.KeyCode),
+                                                                                          new XAttribute("KeyCode", k.Code),
                                                                                           new XAttribute("AllocatedTo", k.AllocatedTo)
                                                                                           )));
 
@@ -187,7 +187,7 @@ namespace ProductKeyManager.XML
                 {
                     customerproductkey = new XElement("Product_Key",
                                                     new XAttribute("Name", p.Name),
-                                                    new XAttribute("Key", k.KeyCode),
+                                                    new XAttribute("Key", k.Code),
                                                     new XAttribute("AllocatedTo", k.AllocatedTo)
                                                     );
                     customerproductkeys.Add(customerproductkey);

@@ -39,7 +39,6 @@ namespace ProductKeyManager.DB
         public EntitySet<Key> Keys
         {
             get { return _Keys; }
-            set { _Keys.Assign(value); }
         }
 
         // The search text the products are scored against; MainWindow lower-cases it.

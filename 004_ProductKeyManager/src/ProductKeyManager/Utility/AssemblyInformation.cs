@@ -11,11 +11,16 @@ namespace ProductKeyManager.Utility
     {
         private static readonly Assembly Program = Assembly.GetExecutingAssembly();
 
+        private static T GetAttribute<T>() where T : Attribute
+        {
+            return (T)Attribute.GetCustomAttribute(Program, typeof(T));
+        }
+
         public static string AssemblyTitle
         {
             get
             {
-                var attribute = (AssemblyTitleAttribute)Attribute.GetCustomAttribute(Program, typeof(AssemblyTitleAttribute));
+                var attribute = GetAttribute<AssemblyTitleAttribute>();
                 if (attribute != null && !string.IsNullOrEmpty(attribute.Title))
                     return attribute.Title;
                 // Without a title the file name stands in.
@@ -25,7 +30,7 @@ namespace ProductKeyManager.Utility
 
         public static string AssemblyProduct
         {
-            get { return ((AssemblyProductAttribute)Attribute.GetCustomAttribute(Program, typeof(AssemblyProductAttribute))).Product; }
+            get { return GetAttribute<AssemblyProductAttribute>().Product; }
         }
 
         public static string AssemblyVersion
@@ -35,17 +40,17 @@ namespace ProductKeyManager.Utility
 
         public static string AssemblyCopyright
         {
-            get { return ((AssemblyCopyrightAttribute)Attribute.GetCustomAttribute(Program, typeof(AssemblyCopyrightAttribute))).Copyright; }
+            get { return GetAttribute<AssemblyCopyrightAttribute>().Copyright; }
         }
 
         public static string AssemblyCompany
         {
-            get { return ((AssemblyCompanyAttribute)Attribute.GetCustomAttribute(Program, typeof(AssemblyCompanyAttribute))).Company; }
+            get { return GetAttribute<AssemblyCompanyAttribute>().Company; }
         }
 
         public static string AssemblyDescription
         {
-            get { return ((AssemblyDescriptionAttribute)Attribute.GetCustomAttribute(Program, typeof(AssemblyDescriptionAttribute))).Description; }
+            get { return GetAttribute<AssemblyDescriptionAttribute>().Description; }
         }
     }
 }

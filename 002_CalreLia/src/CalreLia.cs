@@ -59,11 +59,11 @@ namespace CalreLia
                 var helper = new WindowInteropHelper(parent);
                 return TaskDialog(helper.Handle, IntPtr.Zero, title, mainInstruction, content, buttons, icon);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Every failure from the native call, including the inner exception, is replaced
-                // by a bare Exception.
-                throw new Exception();
+                // Every failure from the native call is wrapped in an Exception that keeps it as
+                // the inner exception.
+                throw new Exception(ex.Message, ex);
             }
         }
     }

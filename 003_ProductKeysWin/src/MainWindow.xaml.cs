@@ -69,7 +69,7 @@ namespace ProductKeysWin
             if (db == null)
             {
                 try { db = new Pkmdb(Settings.Default.ConnectionString); }
-                catch (Exception e) { MessageBox.Show(e.ToString()); }
+                catch (Exception e) { MessageBox.Show(e.ToString()); return; }
             }
             db.ClearSimilarity();
 
@@ -225,6 +225,10 @@ namespace ProductKeysWin
 
         protected void DeleteButtonClicked(object sender, RoutedEventArgs e)
         {
+            // The Delete button and the Delete key do nothing when no product is selected.
+            if (listProdKeys.SelectedItem == null)
+                return;
+
             try
             {
                 //yes no dialog
@@ -333,7 +337,7 @@ namespace ProductKeysWin
             }
             // The view refresh and cursor reset also run when the dialog is cancelled.
             SetView();
-            Mouse.OverrideCursor = Cursors.Arrow;
+            Mouse.OverrideCursor = null;
         }
 
         protected void FileMenuImportMsdnXmlClicked(object sender, RoutedEventArgs e)
@@ -347,7 +351,7 @@ namespace ProductKeysWin
                 MergeKeys(ProductKeysWin.Code.XmlHandler.ImportMsdnXml(new Uri(saveFileDialog.FileName)));
             }
             SetView();
-            Mouse.OverrideCursor = Cursors.Arrow;
+            Mouse.OverrideCursor = null;
         }
 
         protected void MenuHelpAboutClicked(object sender, RoutedEventArgs e)
@@ -370,7 +374,7 @@ namespace ProductKeysWin
 
                 if (result == TaskDialogResult.Yes)
                 {
-                    db.Products.DeleteAllOnSubmit(products);
+                    db.Products.DeleteAllOnSubmit(db.Products);
                     db.SubmitChanges();
                     SetView();
                 }
@@ -380,7 +384,7 @@ namespace ProductKeysWin
                 if (MessageBox.Show("Are you sure you want to the contents of the PKM database?",
                     "Purge Databse?", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
-                    db.Products.DeleteAllOnSubmit(products);
+                    db.Products.DeleteAllOnSubmit(db.Products);
                     db.SubmitChanges();
                     SetView();
                 }
@@ -447,10 +451,10 @@ namespace ProductKeysWin
             if (saveFileDialog.ShowDialog().Value)
             {
                 Mouse.OverrideCursor = Cursors.Wait;
-                // Encoding.Default writes the file in the machine's ANSI code page.
-                File.WriteAllText(saveFileDialog.FileName, xml, Encoding.Default);
+                // UTF-8 is what a reader assumes for XML that declares no encoding.
+                File.WriteAllText(saveFileDialog.FileName, xml, Encoding.UTF8);
             }
-            Mouse.OverrideCursor = Cursors.Arrow;
+            Mouse.OverrideCursor = null;
         }
 
         protected void FileMenuExportMsdnXmlClicked(object sender, RoutedEventArgs e)
@@ -463,9 +467,9 @@ namespace ProductKeysWin
             if (saveFileDialog.ShowDialog().Value)
             {
                 Mouse.OverrideCursor = Cursors.Wait;
-                File.WriteAllText(saveFileDialog.FileName, xml, Encoding.Default);
+                File.WriteAllText(saveFileDialog.FileName, xml, Encoding.UTF8);
             }
-            Mouse.OverrideCursor = Cursors.Arrow;
+            Mouse.OverrideCursor = null;
         }
 
         protected void FileImportExportClicked(object sender, RoutedEventArgs e)

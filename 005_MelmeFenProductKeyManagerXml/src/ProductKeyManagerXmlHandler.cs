@@ -194,6 +194,9 @@ namespace MelmeFen.ProductKeyManager.Xml
         {
             return product.Keys.Select(k => new XElement("Key",
                 new XAttribute("KeyCode", k.Code),
+                new XAttribute("Notes", string.IsNullOrEmpty(k.Notes) ?
+                    string.Empty :
+                    k.Notes),
                 new XAttribute("AllocatedTo", string.IsNullOrEmpty(k.AllocatedTo) ?
                     string.Empty :
                     k.AllocatedTo)

@@ -138,7 +138,7 @@ namespace MelmeFen.ProductKeyManager.Xml
             // The group applies translate, scale, skew, rotate and then two more translates, in
             // that order; Rotate takes degrees, so 0.81 is a slight tilt, and reordering the
             // children changes the result.
-            return new XElement(ns + "TransformGroup", GenerateTranslateTransform(ns, -0.5m, -0.5m), GenerateScaleTransform(ns, 1.0m, 1.0m), GenerateSkewTransform(ns, 0, 0), GenerateRotateTransform(ns, 0.81m), GenerateTranslateTransform(ns, -0.5m, -0.5m), GenerateTranslateTransform(ns, -35.9m, -45.95m));
+            return new XElement(ns + "TransformGroup", GenerateTranslateTransform(ns, -0.5m, -0.5m), GenerateScaleTransform(ns, 1.0m, 1.0m), GenerateSkewTransform(ns, 0, 0), GenerateRotateTransform(ns, 0.81m), GenerateTranslateTransform(ns, 0.5m, 0.5m), GenerateTranslateTransform(ns, -35.9m, -45.95m));
         }
         #endregion
 

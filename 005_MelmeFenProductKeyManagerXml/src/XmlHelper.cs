@@ -61,12 +61,11 @@ namespace MelmeFen.ProductKeyManager.Xml
 
         public static void SaveProductKeyXml(bool generateStyleSheet, string fileName, string xml, string xmlStyleSheet)
         {
-            // Encoding.Default is the machine's ANSI code page, so the file depends on the machine
-            // that writes it.
-            File.WriteAllText(fileName, xml, Encoding.Default);
+            // UTF-8 is what a reader assumes for XML that declares no encoding.
+            File.WriteAllText(fileName, xml, Encoding.UTF8);
 
             if (generateStyleSheet)
-                File.WriteAllText(fileName + ".xsl", xmlStyleSheet, Encoding.Default);
+                File.WriteAllText(fileName + ".xsl", xmlStyleSheet, Encoding.UTF8);
 	    }
         #endregion
     }

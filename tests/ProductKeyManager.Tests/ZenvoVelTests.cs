@@ -226,6 +226,24 @@ namespace ProductKeyManager.Tests
         }
 
         [Fact]
+        public void RollingLogKeepsLoggingWhenTheArchiveNameIsTaken()
+        {
+            string name = Path.Combine(folder, "taken.log");
+            File.WriteAllText(name + ".2009-01-02-10", "old");
+            var clock = new TestClock { Now = new DateTime(2009, 1, 2, 10, 25, 0) };
+            using (var log = new RollingLog.Builder(name).Clock(clock).Build())
+            {
+                log.WriteLine("a");
+                clock.Now = new DateTime(2009, 1, 2, 11, 0, 5);
+                Assert.Throws<IOException>(() => log.WriteLine("b"));
+                log.WriteLine("c");
+            }
+
+            Assert.Equal(new[] { "a", "c" }, File.ReadAllLines(name));
+            Assert.Equal("old", File.ReadAllText(name + ".2009-01-02-10"));
+        }
+
+        [Fact]
         public void RollingLogRollsDailyOnItsTimeBasis()
         {
             string name = Path.Combine(folder, "daily.log");

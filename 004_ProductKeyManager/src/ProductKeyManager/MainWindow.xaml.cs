@@ -49,8 +49,8 @@ namespace ProductKeyManager
             try
             {
                 // The folder, connection string and database file are set up only on the first
-                // run, when no connection string has been saved yet. Later runs skip creation
-                // entirely.
+                // run, when no connection string has been saved yet. Later runs skip creation,
+                // unless it failed: then the saved connection string is cleared again.
                 if (String.IsNullOrEmpty(Properties.Settings.Default.ConnectionString))
                 {
                     // The data lives under the user's roaming application data, in a
@@ -71,6 +71,8 @@ namespace ProductKeyManager
                         {
                             logger.WriteLine(String.Format("SqlCeException: {0} \r\n {1}", ex.Message, ex.StackTrace));
                             MessageBox.Show("Unable to create db file");
+                            Properties.Settings.Default.ConnectionString = String.Empty;
+                            Properties.Settings.Default.Save();
                         }
                     }
                 }
@@ -144,6 +146,7 @@ namespace ProductKeyManager
                 {
                     logger.WriteLine(String.Format("SqlCeException: {0} \r\n {1}", ex.Message, ex.StackTrace));
                     MessageBox.Show("An error has occured connecting to the database");
+                    return;
                 }
                 catch (Exception ex)
                 {
@@ -454,7 +457,7 @@ namespace ProductKeyManager
 
             SetView();
 
-            Mouse.OverrideCursor = Cursors.Arrow;
+            Mouse.OverrideCursor = null;
         }
 
         private void MenuHelpAboutClicked(object sender, RoutedEventArgs e)
@@ -590,7 +593,7 @@ namespace ProductKeyManager
                     xh.GenerateXml(products);
 
                     XmlHelper.SaveProductKeyXml(generateStyleSheet, dialog.FileName, xh.GeneratedXml, string.Empty);
-                    Mouse.OverrideCursor = Cursors.Arrow;
+                    Mouse.OverrideCursor = null;
                 }
             }
             else
@@ -622,7 +625,7 @@ namespace ProductKeyManager
                     XmlHelper.SaveProductKeyXml(generateStyleSheet, dialog.FileName, xh.GeneratedXml, stylesheet);
                 }
 
-                Mouse.OverrideCursor = Cursors.Arrow;
+                Mouse.OverrideCursor = null;
             }
         }
         

@@ -129,11 +129,12 @@ namespace ZenvoVel.Logging.Logs
 		// we've hit the rollover
 		public override void WriteLine(string msg)
 		{
-			// Checked before taking the lock, because Dispose nulls mLock.
 			CheckDisposed();
 			
 			lock(mLock)
 			{
+				// Checked again under the lock, in case Dispose ran while this call waited for it.
+				CheckDisposed();
 				// Rolling over inside the same lock as the write keeps every message in exactly
 				// one file.
 				RollFileIfNeeded();
@@ -169,7 +170,6 @@ namespace ZenvoVel.Logging.Logs
                 {
 					mLog.Dispose();
 					mLog = null;
-					mLock = null;
 					mDisposed = true;
 				}
 			}
@@ -203,14 +203,20 @@ namespace ZenvoVel.Logging.Logs
 				mLog = null;
 
 				string newName = GetMoveToFileName();
-				// File.Move throws IOException if the target name already exists. If that happens,
-				// mLog stays null.
-				File.Move(mName, newName);
-				CalculateNextRolloverTime();
-				
-				// The fresh file is opened with truncate, since the old content has already been
-				// moved away.
-				mLog = new FileLog(mName, false);
+				try
+				{
+					// File.Move throws IOException if the target name already exists. The next
+					// rollover time and the log are still set, so later writes go on in this file.
+					File.Move(mName, newName);
+				}
+				finally
+				{
+					CalculateNextRolloverTime();
+
+					// The file is opened with append: after a move it is fresh, and after a failed
+					// move the old content is kept.
+					mLog = new FileLog(mName, true);
+				}
 			}
 		}
 		

@@ -35,12 +35,12 @@ namespace ZenvoVel.Logging.Logs
 			
 		public override void WriteLine(string msg)
 		{
-			// Checked before the lock because disposal nulls mWriterLock. A call that races with
-			// Dispose can still reach lock(null).
 			CheckDisposed();
 			
 			lock(mWriterLock)
 			{
+				// Checked again under the lock, in case Dispose ran while this call waited for it.
+				CheckDisposed();
 				mWriter.WriteLine(msg);
 				// Flushing every line means a message is in the stream as soon as WriteLine
 				// returns, at the cost of one flush per call.
@@ -81,7 +81,6 @@ namespace ZenvoVel.Logging.Logs
 					}
 						
 					mWriter = null;
-					mWriterLock = null;
 					mDisposed = true;
 				}
 			}
@@ -95,8 +94,7 @@ namespace ZenvoVel.Logging.Logs
 		// risk of deadlock.  in practice, we won't.  but it exceedingly bad practice to lock on either "this" or
 		// our internally other stuff that we might ever share with the world, so just don't lock on anything externals
 		// get access to. also, you can't really change the value of something you're locking on, so we have to create
-		// this additional lock here, if ever the object is disposed of.  one could argue we should just enter this 
-		// lock and never free it up, but asymmetries like that hurt my OCD.
+		// this additional lock here.  it is kept after disposal, so a WriteLine waiting on it never locks on null.
 		private object mWriterLock;
 		
 		// let's us know whether to "own" the TextWriter.  if so, we'll shut it down if we're disposed

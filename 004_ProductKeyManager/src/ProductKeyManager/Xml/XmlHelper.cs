@@ -34,10 +34,11 @@ namespace ProductKeyManager.Xml
         /// </summary>
         public static void SaveProductKeyXml(bool generateStyleSheet, string fileName, string xml, string xmlStyleSheet)
         {
-            File.WriteAllText(fileName, xml, Encoding.Default);
+            // UTF-8 is what a reader assumes for XML that declares no encoding.
+            File.WriteAllText(fileName, xml, Encoding.UTF8);
 
             if (generateStyleSheet)
-                File.WriteAllText(fileName + ".xsl", xmlStyleSheet, Encoding.Default);
+                File.WriteAllText(fileName + ".xsl", xmlStyleSheet, Encoding.UTF8);
         }
     }
 }

@@ -228,8 +228,9 @@ namespace MelmeFen.ProductKeyManager.UI {
         private void NewButtonClicked(object sender, System.Windows.RoutedEventArgs e) {
             ProductDialog newProductDialog = new ProductDialog();
             newProductDialog.Owner = this;
-            newProductDialog.ShowDialog();
-            MainWindow.Products.Add(newProductDialog.Product);
+            if(newProductDialog.ShowDialog().Value) {
+                MainWindow.Products.Add(newProductDialog.Product);
+            }
             this.SetView();
         }
         private void EditButtonClicked(object sender, System.Windows.RoutedEventArgs e) {
@@ -264,7 +265,7 @@ namespace MelmeFen.ProductKeyManager.UI {
                 }
             }
             this.SetView();
-            System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
+            System.Windows.Input.Mouse.OverrideCursor = null;
         }
         private void MenuHelpAboutClicked(object sender, System.Windows.RoutedEventArgs e) {
             AboutDialog aboutDialog = new AboutDialog();
@@ -335,7 +336,7 @@ namespace MelmeFen.ProductKeyManager.UI {
                     Data.ProductCollection products = ((Data.ProductCollection)(this.listProductKeys.DataContext));
                     xamlWriter.GenerateXml(products);
                     Xml.XmlHelper.SaveProductKeyXml(includeXsl, sfd.FileName, xamlWriter.GeneratedXml, string.Empty);
-                    System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
+                    System.Windows.Input.Mouse.OverrideCursor = null;
                 }
             }
             else {
@@ -356,7 +357,7 @@ namespace MelmeFen.ProductKeyManager.UI {
                     xsl = xsl.Replace("\"\"", "\"");
                     Xml.XmlHelper.SaveProductKeyXml(includeXsl, sfd.FileName, handler.GeneratedXml, xsl);
                 }
-                System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
+                System.Windows.Input.Mouse.OverrideCursor = null;
             }
         }
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e) {

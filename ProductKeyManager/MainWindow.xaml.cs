@@ -36,7 +36,7 @@ namespace ProductKeyManager
         internal static string logFile = "pkmlog.log";
         internal static string dbFile = "pkmdb3.sdf";
         private ProductKeyManagerDataContext db;
-        private Log logger;
+        private Log log;
         private string searchText;
         private SortDirection nameSort;
 
@@ -45,7 +45,7 @@ namespace ProductKeyManager
             // The log is configured before the try block, so any failure during start-up,
             // including InitializeComponent, can still be written to it.
             Configuration.DefaultLog = new FileLog(logFile, true);
-            logger = Configuration.DefaultLog;
+            log = Configuration.DefaultLog;
             try
             {
                 // The folder, connection string and database file are set up only on the first
@@ -69,7 +69,7 @@ namespace ProductKeyManager
                         }
                         catch (SqlCeException ex)
                         {
-                            logger.WriteLine(String.Format("SqlCeException: {0} \r\n {1}", ex.Message, ex.StackTrace));
+                            log.WriteLine(String.Format("SqlCeException: {0} \r\n {1}", ex.Message, ex.StackTrace));
                             MessageBox.Show("Unable to create db file");
                             Properties.Settings.Default.ConnectionString = String.Empty;
                             Properties.Settings.Default.Save();
@@ -84,7 +84,7 @@ namespace ProductKeyManager
             }
             catch (Exception ex)
             {
-                logger.WriteLine(String.Format("Exception: {0} \r\n {1}", ex.Message, ex.StackTrace));
+                log.WriteLine(String.Format("Exception: {0} \r\n {1}", ex.Message, ex.StackTrace));
             }
         }
 
@@ -112,7 +112,7 @@ namespace ProductKeyManager
             }
             catch (Exception ex)
             {
-                logger.WriteLine(String.Format("Exception: {0} \r\n {1}", ex.Message, ex.StackTrace));
+                log.WriteLine(String.Format("Exception: {0} \r\n {1}", ex.Message, ex.StackTrace));
             }
         }
 
@@ -144,13 +144,13 @@ namespace ProductKeyManager
                 }
                 catch (SqlCeException ex)
                 {
-                    logger.WriteLine(String.Format("SqlCeException: {0} \r\n {1}", ex.Message, ex.StackTrace));
+                    log.WriteLine(String.Format("SqlCeException: {0} \r\n {1}", ex.Message, ex.StackTrace));
                     MessageBox.Show("An error has occured connecting to the database");
                     return;
                 }
                 catch (Exception ex)
                 {
-                    logger.WriteLine(String.Format("Exception: {0} \r\n {1}", ex.Message, ex.StackTrace));
+                    log.WriteLine(String.Format("Exception: {0} \r\n {1}", ex.Message, ex.StackTrace));
                     throw;
                 }
             }
@@ -413,11 +413,11 @@ namespace ProductKeyManager
         /// <summary>
         /// Merge new keys with existing ones and skip duplicates.
         /// </summary>
-        /// <param name="importkeys"></param>
-        private void MergeKeys(IEnumerable<Product> importkeys)
+        /// <param name="importedProducts"></param>
+        private void MergeKeys(IEnumerable<Product> importedProducts)
         {
             Product product;
-            foreach (Product prod in importkeys)
+            foreach (Product prod in importedProducts)
             {
                 if (DbHasProduct(prod, out product))
                 {
@@ -542,7 +542,7 @@ namespace ProductKeyManager
             }
             catch (Exception ex)
             {
-                logger.WriteLine(String.Format("Exception: {0} \r\n {1}", ex.Message, ex.StackTrace));
+                log.WriteLine(String.Format("Exception: {0} \r\n {1}", ex.Message, ex.StackTrace));
             }
         }
 
@@ -728,7 +728,7 @@ namespace ProductKeyManager
 
             catch (Exception ex)
             {
-                logger.WriteLine(String.Format("Exception: {0} \r\n {1}", ex.Message, ex.StackTrace));
+                log.WriteLine(String.Format("Exception: {0} \r\n {1}", ex.Message, ex.StackTrace));
             }
         }
         #endregion

@@ -196,26 +196,26 @@ namespace ProductKeysWin
 
         /// <summary>
         /// Reached only with a selection, because menuEdit and toolbEdit are enabled only while
-        /// SelectedIndex &gt; -1 and the OldKey setter reads the product.
+        /// SelectedIndex &gt; -1 and the OldProduct setter reads the product.
         /// </summary>
         protected void EditButtonClicked(object sender, RoutedEventArgs e)
         {
             NewDialog dlg = new NewDialog();
             dlg.Owner = this;
-            dlg.OldKey = (Product)this.listProdKeys.SelectedItem;
+            dlg.OldProduct = (Product)this.listProdKeys.SelectedItem;
             dlg.ShowDialog();
 
             if (dlg.NewProduct != null && !string.IsNullOrEmpty(dlg.NewProduct.Name))
             {
                 // Editing replaces rather than updates: the old keys are deleted and submitted in
                 // their own batch before the old product is swapped for the new one.
-                foreach (Key prodKey in dlg.OldKey.Keys)
+                foreach (Key prodKey in dlg.OldProduct.Keys)
                 {
                     db.Keys.DeleteOnSubmit(prodKey);
                 }
                 db.SubmitChanges();
 
-                db.Products.DeleteOnSubmit(dlg.OldKey);
+                db.Products.DeleteOnSubmit(dlg.OldProduct);
                 db.Products.InsertOnSubmit(dlg.NewProduct);
                 db.SubmitChanges();
 
@@ -305,10 +305,10 @@ namespace ProductKeysWin
         /// New product names are inserted whole; existing products get only their missing keys, as
         /// new Key objects. Everything is written by one SubmitChanges at the end.
         /// </summary>
-        private void MergeKeys(IEnumerable<Product> importkeys)
+        private void MergeKeys(IEnumerable<Product> importedProducts)
         {
             Product dbProd;
-            foreach (Product prod in importkeys)
+            foreach (Product prod in importedProducts)
             {
                 if (DbHasProduct(prod, out dbProd))
                 {
@@ -326,14 +326,14 @@ namespace ProductKeysWin
 
         protected void FileMenuImportPkmXmlClicked(object sender, RoutedEventArgs e)
         {
-            OpenFileDialog saveFileDialog = new OpenFileDialog();
-            saveFileDialog.DefaultExt = "xml";
-            saveFileDialog.Filter = "Xml files (*.xml)|*.xml";
+            OpenFileDialog openFileDialog = new OpenFileDialog();
+            openFileDialog.DefaultExt = "xml";
+            openFileDialog.Filter = "Xml files (*.xml)|*.xml";
             // ShowDialog returns bool?, which is true only when a file was chosen.
-            if (saveFileDialog.ShowDialog().Value)
+            if (openFileDialog.ShowDialog().Value)
             {
                 Mouse.OverrideCursor = Cursors.Wait;
-                MergeKeys(ProductKeysWin.Code.XmlHandler.ImportPkmXml(new Uri(saveFileDialog.FileName)));
+                MergeKeys(ProductKeysWin.Code.XmlHandler.ImportPkmXml(new Uri(openFileDialog.FileName)));
             }
             // The view refresh and cursor reset also run when the dialog is cancelled.
             SetView();
@@ -342,13 +342,13 @@ namespace ProductKeysWin
 
         protected void FileMenuImportMsdnXmlClicked(object sender, RoutedEventArgs e)
         {
-            OpenFileDialog saveFileDialog = new OpenFileDialog();
-            saveFileDialog.DefaultExt = "xml";
-            saveFileDialog.Filter = "Xml files (*.xml)|*.xml";
-            if (saveFileDialog.ShowDialog().Value)
+            OpenFileDialog openFileDialog = new OpenFileDialog();
+            openFileDialog.DefaultExt = "xml";
+            openFileDialog.Filter = "Xml files (*.xml)|*.xml";
+            if (openFileDialog.ShowDialog().Value)
             {
                 Mouse.OverrideCursor = Cursors.Wait;
-                MergeKeys(ProductKeysWin.Code.XmlHandler.ImportMsdnXml(new Uri(saveFileDialog.FileName)));
+                MergeKeys(ProductKeysWin.Code.XmlHandler.ImportMsdnXml(new Uri(openFileDialog.FileName)));
             }
             SetView();
             Mouse.OverrideCursor = null;
@@ -439,7 +439,7 @@ namespace ProductKeysWin
                 new ViewKey { DataContext = this.listProdKeys.SelectedItem, Owner = this }.ShowDialog();
         }
 
-        protected void FileMenuExportMsdnPkmClicked(object sender, RoutedEventArgs e)
+        protected void FileMenuExportPkmXmlClicked(object sender, RoutedEventArgs e)
         {
             // The XML is built before the save dialog, from the current view, so an active search
             // and name order shape the file.

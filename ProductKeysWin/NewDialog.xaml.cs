@@ -12,7 +12,7 @@ namespace ProductKeysWin
         /// <summary>
         /// The product being edited; null when creating.
         /// </summary>
-        private Product _OldKey;
+        private Product _OldProduct;
 
         private Product _NewProduct = new Product();
         private ObservableCollection<Key> _KeyCodes = new ObservableCollection<Key>();
@@ -42,14 +42,14 @@ namespace ProductKeysWin
         /// copied as new objects, so the stored product stays unchanged until MainWindow replaces
         /// it.
         /// </summary>
-        public Product OldKey
+        public Product OldProduct
         {
-            get { return _OldKey; }
+            get { return _OldProduct; }
             set
             {
-                _OldKey = value;
-                _NewProduct = new Product { Name = _OldKey.Name };
-                foreach (Key key in _OldKey.Keys)
+                _OldProduct = value;
+                _NewProduct = new Product { Name = _OldProduct.Name };
+                foreach (Key key in _OldProduct.Keys)
                 {
                     _KeyCodes.Add(new Key { KeyCode = key.KeyCode, AllocatedTo = key.AllocatedTo });
                 }

@@ -26,8 +26,8 @@ namespace ProductKeyManager.Xml
             xDoc.XmlResolver = null;
             xDoc.Load(fileUri.ToString());
 
-            var xainodes = xDoc.SelectSingleNode("ProductKeys");
-            var productNodes = xainodes.ChildNodes;
+            var productKeysNode = xDoc.SelectSingleNode("ProductKeys");
+            var productNodes = productKeysNode.ChildNodes;
             foreach (XmlNode node in productNodes)
             {
                 // Name is required on every child of ProductKeys; a missing attribute throws here.

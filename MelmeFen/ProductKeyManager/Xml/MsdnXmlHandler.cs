@@ -24,7 +24,7 @@ namespace MelmeFen.ProductKeyManager.Xml
         /// Element name for one row of the export format; each row holds a single key, so a product
         /// with three keys gives three rows.
         /// </summary>
-        private const string RootNoteName = "Product_Key";
+        private const string ProductKeyElementName = "Product_Key";
 		#endregion
 
         #region Fields...
@@ -88,7 +88,7 @@ namespace MelmeFen.ProductKeyManager.Xml
                 {
                     // Name and key are written unchanged, while null category, notes and
                     // allocation become empty strings.
-                    var element = new XElement(RootNoteName,
+                    var element = new XElement(ProductKeyElementName,
                         new XAttribute("Name", product.Name),
                         new XAttribute("Category", string.IsNullOrEmpty(product.Category) ?
                                                    string.Empty :
@@ -121,7 +121,7 @@ namespace MelmeFen.ProductKeyManager.Xml
             // Each load starts a fresh collection, so an earlier load's products are dropped.
             Products = new ProductCollection();
 
-            var productNodes = xmlDocument.Descendants(RootNoteName);
+            var productNodes = xmlDocument.Descendants(ProductKeyElementName);
             foreach (var productNode in productNodes)
             {
                 var name = string.Empty;

@@ -169,8 +169,7 @@ namespace ProductKeyManager
 
         private void SortAndSearch()
         {
-            ICollectionView view;
-            view = GetProductView();
+            ICollectionView view = GetProductView();
             view.SortDescriptions.Clear();
 
             // Product.SearchTerm is static and has to be set before the filter below reads
@@ -684,8 +683,7 @@ namespace ProductKeyManager
         {
             // The item is checkable, so by the time Click fires IsChecked already holds the new
             // state.
-            bool newState = ((MenuItem)sender).IsChecked;
-            toolTrayBottom.IsLocked = newState;
+            toolTrayBottom.IsLocked = ((MenuItem)sender).IsChecked;
         }
         #endregion
 

@@ -178,7 +178,7 @@ namespace ProductKeyManager
                 // called from main window - view product
                 _Product = (from p in db.Products
                            where p.Id == _ProductId
-                           select p).First<Product>();
+                           select p).First();
             }
             
             // Reached only when the id is zero, so a new product owned by the current user is

@@ -79,10 +79,6 @@ namespace ProductKeyManager.Xml
             // Every element must carry this namespace, or the XAML parser will not recognise Page,
             // StackPanel and the other names as WPF types.
             XNamespace pageNs = "http://schemas.microsoft.com/winfx/2006/xaml/presentation"; // Page.Resources & ResourceDictionary
-            
-            // Stays empty, so the stored result is only the serialized page with no prolog in
-            // front.
-            string strXml = string.Empty;
 
             // The resources must be declared before the ScrollViewer so that the StaticResource
             // references below resolve when the page is loaded. The product and key queries are
@@ -155,7 +151,7 @@ namespace ProductKeyManager.Xml
 
             // ToString indents the output and omits the XML declaration, so the stored text is a
             // readable XAML fragment.
-            this._GeneratedXml = strXml + pageElement.ToString();
+            this._GeneratedXml = pageElement.ToString();
         }
 
         /// <summary>

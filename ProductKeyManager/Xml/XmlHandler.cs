@@ -180,17 +180,15 @@ namespace ProductKeyManager.XML
             // Flattens products so each key becomes its own element carrying the product name;
             // products without keys produce nothing.
             List<object> customerproductkeys = new List<object>();
-            XElement customerproductkey = null;
             foreach (Product p in ProductKeys)
             {
                 foreach (Key k in p.Keys)
                 {
-                    customerproductkey = new XElement("Product_Key",
+                    customerproductkeys.Add(new XElement("Product_Key",
                                                     new XAttribute("Name", p.Name),
                                                     new XAttribute("Key", k.Code),
                                                     new XAttribute("AllocatedTo", k.AllocatedTo)
-                                                    );
-                    customerproductkeys.Add(customerproductkey);
+                                                    ));
                 }
             }
 

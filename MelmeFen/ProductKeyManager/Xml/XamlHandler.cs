@@ -90,17 +90,14 @@ namespace MelmeFen.ProductKeyManager.Xml
             // as WPF markup.
             var ns = (XNamespace)"http://schemas.microsoft.com/winfx/2006/xaml/presentation";
 
-            string xml = string.Empty;
-
             XElement page = new XElement(
                 ns + XamlType.Page,
                     new XAttribute(XNamespace.Xmlns + "x", "http://schemas.microsoft.com/winfx/2006/xaml"),
                     GeneratePageResources(ns),
                     GenerateScrollViewer(productCollection, ns));
 
-            // xml is always empty here, so the result is just the page markup. The style-sheet
-            // flag and file name are not used.
-            this.generatedXml = xml + page.ToString();
+            // The result is just the page markup. The style-sheet flag and file name are not used.
+            this.generatedXml = page.ToString();
         }
 
         private static XmlReaderSettings CreateReaderSettings()
